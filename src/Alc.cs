@@ -30,7 +30,7 @@ internal class Alc
 	[DllImport("openal32.dll")]
 	private static extern byte alcMakeContextCurrent(IntPtr context);
 	[DllImport("openal32.dll")]
-	private static extern int alcGetError(Object device);
+	private static extern int alcGetError(IntPtr device);
 
 	public static IntPtr OpenDevice(string devicename) {
 		return alcOpenDevice(devicename);
@@ -45,7 +45,7 @@ internal class Alc
 	}
 
 	public static int GetError() {
-		return alcGetError(null);
+		return alcGetError(IntPtr.Zero);
 	}
 
 	/// <summary>

@@ -5,9 +5,12 @@ public class Buffer
 	private uint[] _buffer;
 
 	public void Data(SoundData snd) {
-		// The format is always 16-bit stereo, whatever the loaded file holds; the sample rate
-		// comes from the wave header.
-		Al.BufferData(_buffer[0], Al.FORMAT_STEREO16, snd.Data, snd.Data.Length, (int)snd.WaveFormat.nSamplesPerSec);
+		// The channel count, the sample size and the sample rate all come from the wave header.
+		WAVEFORMATEX vfx = snd.WaveFormat;
+		int format = vfx.nChannels == 1
+			? (vfx.wBitsPerSample == 8 ? Al.FORMAT_MONO8 : Al.FORMAT_MONO16)
+			: (vfx.wBitsPerSample == 8 ? Al.FORMAT_STEREO8 : Al.FORMAT_STEREO16);
+		Al.BufferData(_buffer[0], format, snd.Data, snd.Data.Length, (int)snd.WaveFormat.nSamplesPerSec);
 	}
 
 	internal uint ID {

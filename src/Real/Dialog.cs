@@ -37,15 +37,15 @@ namespace Real
         }
 
         /// <summary>
-        /// Parses the given string itself as XML text, not a file path. Each child element of the
-        /// root "dialog" element becomes an entry keyed by its "id" attribute.
+        /// Reads the dialog XML file at path. Each child element of the root "dialog" element
+        /// becomes an entry keyed by its "id" attribute.
         /// </summary>
         public Dialog(string path)
         {
             _data = new SortedDictionary<string, Entry>();
             XmlDocument doc = new XmlDocument();
 
-            doc.LoadXml(path);
+            doc.Load(path);
 
             foreach (XmlNode node in doc["dialog"])
             {

@@ -98,10 +98,9 @@ namespace Real
 				// blueprint.
 				string inherit = child.GetAttribute(ATTRIBUTE_INHERIT);
 
-				// The parent must appear earlier in the file; a later or unknown name makes this
-				// null, and LoadEntity then fails on it. The parent's own entity is filled in
-				// place, not copied.
-				Entity entity = inherit == "" ? new Entity() : this[inherit];
+				// The child starts from a copy of its parent, which stays as it was. The parent
+				// must appear earlier in the file; a later or unknown name gives an empty start.
+				Entity entity = inherit == "" ? new Entity() : new Entity(this[inherit]);
 
 				// A repeated resref overwrites the earlier blueprint.
 				this[child.GetAttribute(ATTRIBUTE_RESREF)] = LoadEntity(entity, child);

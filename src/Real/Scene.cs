@@ -171,32 +171,33 @@ namespace Real
 
             doc.AppendChild(doc.CreateXmlDeclaration("1.0", null, null));
             doc.AppendChild(doc.CreateComment("Created by 'BLIND' at " + DateTime.Now.ToString()));
-            XmlNode root = doc.AppendChild(doc.CreateElement("scene"));
-
-            SaveXml(root);
+            SaveXml(doc);
             doc.Save(path);
         }
 
         /// <summary>
-        /// Split nodes write their a, b and c coefficients and leaves write "passable". The
-        /// children are nested in _ge then _l order.
+        /// Split nodes write node "tree" and their a, b and c coefficients, and leaves write node
+        /// "leaf" and a "passable" element, in the form that SceneLoader reads. The children are
+        /// nested in _ge then _l order.
         /// </summary>
         public void SaveXml(XmlNode to)
         {
-            XmlElement element = to.OwnerDocument.CreateElement("scene");
+            XmlDocument doc = to as XmlDocument ?? to.OwnerDocument;
+            XmlElement element = doc.CreateElement("scene");
             to.AppendChild(element);
 
             if (! _final)
             {
-                // Written with the current culture, while SceneLoader parses with the invariant
-                // culture.
-                element.SetAttribute("a", _A.ToString());
-                element.SetAttribute("b", _B.ToString());
-                element.SetAttribute("c", _C.ToString());
+                // Written in the invariant culture, which SceneLoader parses, and round-trip exact.
+                element.SetAttribute("node", "tree");
+                element.SetAttribute("a", _A.ToString("R", CultureInfo.InvariantCulture));
+                element.SetAttribute("b", _B.ToString("R", CultureInfo.InvariantCulture));
+                element.SetAttribute("c", _C.ToString("R", CultureInfo.InvariantCulture));
             }
             else
             {
-                element.SetAttribute("passable", Info.Passable.ToString());
+                element.SetAttribute("node", "leaf");
+                element.AppendChild(doc.CreateElement("passable")).InnerText = Info.Passable ? "true" : "false";
             }
 
             to.AppendChild(element);
@@ -273,7 +274,7 @@ namespace Real
 
         /// <summary>
         /// A segment that stays on one side of the plane is handed down to that side. A segment
-        /// that crosses it is judged only by the passability at its start point on the &gt;= side.
+        /// that crosses it is cut where it crosses, and each side judges its own part.
         /// </summary>
         public bool LineOfSight(double x1, double y1, double x2, double y2)
         {
@@ -288,7 +289,12 @@ namespace Real
                 if (n >= 0)
                     return _ge.LineOfSight(x1, y1, x2, y2);
                 else
-                    return Get(x1, y1).Passable;
+                {
+                    double x = x1 + (x2 - x1) * m / (m - n);
+                    double y = y1 + (y2 - y1) * m / (m - n);
+
+                    return _ge.LineOfSight(x1, y1, x, y) && _l.LineOfSight(x, y, x2, y2);
+                }
             }
             else if (n < 0)
             {
@@ -344,9 +350,9 @@ namespace Real
                         double a = double.Parse(element.GetAttribute("a"), CultureInfo.InvariantCulture);
                         double b = double.Parse(element.GetAttribute("b"), CultureInfo.InvariantCulture);
                         double c = double.Parse(element.GetAttribute("c"), CultureInfo.InvariantCulture);
-                        // Searches all descendants, not just children. The first two "scene"
-                        // elements in document order are the >= child and the < child.
-                        XmlNodeList scenes = element.GetElementsByTagName(TAG_SCENE);
+                        // The two child "scene" elements, in order, are the >= child and the <
+                        // child.
+                        XmlNodeList scenes = element.SelectNodes(TAG_SCENE);
 
                         scene.Split(
                             a,
@@ -430,8 +436,8 @@ namespace Real
                         // a vertex is crossed, split and add
                         double ya = segment.From.Y - segment.To.Y;
                         double xa = segment.To.X - segment.From.X;
-                        double xc = segment.From.X * ya - segment.From.Y * xa;
-                        double denom = a * xa - (ya - b);
+                        double xc = - segment.From.X * ya - segment.From.Y * xa;
+                        double denom = a * xa - ya * b;
                         double xx = (b * xc - xa * c) / denom;
                         double yy = (c * ya - xc * a) / denom;
 
@@ -450,8 +456,8 @@ namespace Real
                     {
                         double ya = segment.From.Y - segment.To.Y;
                         double xa = segment.To.X - segment.From.X;
-                        double xc = segment.From.X * ya - segment.From.Y * xa;
-                        double denom = a * xa - (ya - b);
+                        double xc = - segment.From.X * ya - segment.From.Y * xa;
+                        double denom = a * xa - ya * b;
                         double xx = (b * xc - xa * c) / denom;
                         double yy = (c * ya - xc * a) / denom;
 

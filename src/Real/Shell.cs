@@ -272,6 +272,12 @@ namespace Real
             {
                 Instance instance = new Instance(entity, parent);
 
+                // "" leaves the blueprint's own tag, if it has one.
+                if (tag != "")
+                {
+                    instance.String["tag"] = tag;
+                }
+
                 instance.Accept(new ScriptVisitor("onCreate", _script));
 
                 Tag(instance);
