@@ -85,6 +85,17 @@ public class SoundTests
     }
 
     [Fact]
+    public void LowpassFilterIsAnOpenALFilterUntilDisposed()
+    {
+        new SoundManager();
+        LowpassFilter filter = new LowpassFilter();
+
+        Assert.True(filter.Valid);
+        filter.Dispose();
+        Assert.False(filter.Valid);
+    }
+
+    [Fact]
     public void DeviceThatDoesNotOpenGivesAlcsError()
     {
         Assert.Equal(IntPtr.Zero, Alc.OpenDevice("no such device"));
