@@ -48,21 +48,29 @@ public class GameTests
     }
 
     [Fact]
-    public void ZombieWalksTheCorridorsRoundACornerToThePlayer()
+    public void ZombiesWalkToThePlayerByTheCorridors()
     {
         Shell shell = Helpers.Game();
         shell.Frame(16);
-        Instance zombie = Zombies(shell).Single(z => z.Float["y"] < 0);
-        Assert.False(shell.Scene.LineOfSight(zombie.Float["x"], zombie.Float["y"], 15, 15));
-        zombie.Float["speed"] = 0.05;
+        // From (-15, 15) the player at (15, 15) is in sight along the corridor; from (-15, -15)
+        // the player is behind the walls.
+        Instance seeing = Zombies(shell).Single(z => z.Float["y"] > 0);
+        Instance blind = Zombies(shell).Single(z => z.Float["y"] < 0);
+        seeing.Float["speed"] = 0.1;
+        blind.Float["speed"] = 0.05;
 
-        for (int i = 0; i < 500 && Distance(zombie, shell.Player) > 5; i++)
+        // Without sight the way is the corridor east to the crossing at (15, -15), until the
+        // player comes into sight round its corner.
+        for (int i = 0; i < 300 && !shell.Scene.LineOfSight(blind.Float["x"], blind.Float["y"], 15, 15); i++)
         {
             Thread.Sleep(10);
             shell.Frame(10);
-            Assert.True(shell.Scene.Get(zombie.Float["x"], zombie.Float["y"]).Passable);
+            Assert.Equal(-15, blind.Float["y"], 6);
         }
-        Assert.True(Distance(zombie, shell.Player) <= 5.5);
+        Assert.True(blind.Float["x"] > 5);
+
+        Assert.True(Distance(seeing, shell.Player) <= 5.5);
+        Assert.Equal(15, seeing.Float["y"], 6);
     }
 
     [Fact]

@@ -17,6 +17,14 @@ public class SoundTests
 
     const int PLAYING = 0x1012;
 
+    public SoundTests()
+    {
+        // Each test opens a new device, which gives out the numbers of earlier devices' buffers
+        // again: those buffers' finalizers, which delete by number, run before it.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+    }
+
     [Fact]
     public void SoundFollowsItsInstanceAndIsDisposedOnceItStops()
     {
