@@ -18,13 +18,13 @@ public class GameTests
     }
 
     /// <summary>
-    /// A zombie in front of the player, who stands at (15, 15) and faces -x.
+    /// A zombie at (x, y), beside the player, who stands at (15, 15) and faces -x.
     /// </summary>
-    static Instance ZombieInFront(Shell shell, double x)
+    static Instance ZombieAt(Shell shell, double x, double y)
     {
         Instance zombie = shell.CreateInstance("zombie", shell.Player.Parent);
         zombie.Float["x"] = x;
-        zombie.Float["y"] = 15;
+        zombie.Float["y"] = y;
         return zombie;
     }
 
@@ -77,7 +77,7 @@ public class GameTests
     public void NearZombieHitsForFiveDownToZero()
     {
         Shell shell = Helpers.Game();
-        Instance zombie = ZombieInFront(shell, 13);
+        Instance zombie = ZombieAt(shell, 13, 15);
 
         shell.Frame(16);
         Assert.Equal(95, shell.Player.Float["hp"]);
@@ -94,7 +94,7 @@ public class GameTests
     {
         Shell shell = Helpers.Game();
         shell.Menu = new GameMenu(shell);
-        Instance zombie = ZombieInFront(shell, 5);
+        Instance zombie = ZombieAt(shell, 5, 15);
 
         Click(shell);
         Assert.Equal(2, zombie.Float["hp"]);
@@ -110,13 +110,11 @@ public class GameTests
     public void ShotHitsOnlyTheNearestVisibleTargetInFront()
     {
         Shell shell = Helpers.Game();
-        Instance near = ZombieInFront(shell, 10);
-        Instance far = ZombieInFront(shell, 0);
-        Instance behind = ZombieInFront(shell, 18);
+        Instance near = ZombieAt(shell, 10, 15);
+        Instance far = ZombieAt(shell, 0, 15);
+        Instance behind = ZombieAt(shell, 18, 15);
         // Straight ahead in the other corridor, behind the wall between them.
-        Instance walled = shell.CreateInstance("zombie", shell.Player.Parent);
-        walled.Float["x"] = -15;
-        walled.Float["y"] = 0;
+        Instance walled = ZombieAt(shell, -15, 0);
         shell.Player.Float["y"] = 0;
 
         shell.Fire(shell.Player, Math.PI, 1);
@@ -132,7 +130,7 @@ public class GameTests
     {
         Shell shell = Helpers.Game();
         shell.Menu = new GameMenu(shell);
-        Instance zombie = ZombieInFront(shell, 5);
+        Instance zombie = ZombieAt(shell, 5, 15);
 
         Click(shell);
         Click(shell);

@@ -290,8 +290,9 @@ namespace Real
                     return _ge.LineOfSight(x1, y1, x2, y2);
                 else
                 {
-                    double x = x1 + (x2 - x1) * m / (m - n);
-                    double y = y1 + (y2 - y1) * m / (m - n);
+                    double t = m / (m - n);
+                    double x = x1 + (x2 - x1) * t;
+                    double y = y1 + (y2 - y1) * t;
 
                     return _ge.LineOfSight(x1, y1, x, y) && _l.LineOfSight(x, y, x2, y2);
                 }
