@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Real;
@@ -77,6 +78,27 @@ public class WindowTests
                     break;
             }
             return false;
+        });
+    }
+
+    /// <summary>
+    /// A quick second press comes as a double click, for which Windows Forms raises no MouseClick.
+    /// </summary>
+    [Fact]
+    public void EachPressOfADoubleClickFires()
+    {
+        Helpers.Run((count, gr) =>
+        {
+            Shell shell = Helpers.ShellOf(gr);
+            Helpers.Key(gr, "OnKeyDown", Keys.S);
+            foreach (int message in new[] { 0x201, 0x202, 0x203, 0x202 })
+            {
+                // WM_LBUTTONDOWN, WM_LBUTTONUP, WM_LBUTTONDBLCLK, WM_LBUTTONUP with the left button.
+                object[] args = { Message.Create(gr.Handle, message, (IntPtr)1, IntPtr.Zero) };
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gr, args);
+            }
+            Assert.Equal(18, shell.Player.Integer["nanites"]);
+            return true;
         });
     }
 }

@@ -99,9 +99,11 @@ namespace Real
 		}
 
 		/// <summary>
-		/// A click also takes the keyboard back, which a message box keeps when it closes.
+		/// Each press is a click, however quickly it follows the last: Windows Forms raises no
+		/// MouseClick for the second press of a double click. A press also takes the keyboard back,
+		/// which a message box keeps when it closes.
 		/// </summary>
-		protected override void OnMouseClick(MouseEventArgs e)
+		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			Focus();
 			_shell?.Menu.MouseClick(e);
