@@ -7,7 +7,7 @@ internal class SoundLoader
     /// </summary>
     public static SoundData Load(string url)
     {
-        using (FileStream stream = File.Open(url, FileMode.Open))
+        using (FileStream stream = File.OpenRead(url))
         {
             BinaryReader reader = new BinaryReader(stream);
 
@@ -42,10 +42,11 @@ internal class SoundLoader
 
             stream.Read(buffer, 0, 4);
 
-            // Skips any chunks between fmt and data using each chunk's stored length.
+            // Skips any chunks between fmt and data using each chunk's stored length, and the pad
+            // byte that follows a chunk of odd length.
             while (!(buffer[0] == 'd' && buffer[1] == 'a' && buffer[2] == 't' && buffer[3] == 'a'))
             {
-                stream.Seek(reader.ReadInt32(), SeekOrigin.Current);
+                stream.Seek((reader.ReadInt32() + 1) & ~1, SeekOrigin.Current);
 
                 stream.Read(buffer, 0, 4);
             }

@@ -83,7 +83,12 @@ public class SoundTests
             writer.Write(new byte[4 * align]);
         }
 
-        global::Buffer buffer = new global::Buffer(path);
+        global::Buffer buffer;
+        // Another program reading the file at the same time does not keep it from loading.
+        using (File.OpenRead(path))
+        {
+            buffer = new global::Buffer(path);
+        }
 
         int value;
         alGetBufferi(buffer.ID, 0x2003, out value); // AL_CHANNELS

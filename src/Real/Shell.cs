@@ -51,7 +51,8 @@ namespace Real
 
         /// <summary>
         /// dx and dy are the target's absolute coordinates, not offsets. With a clear line it heads
-        /// straight there; otherwise it steers toward a waypoint from the pathfinder.
+        /// straight there, stopping on the target rather than past it; otherwise it steers toward a
+        /// waypoint from the pathfinder.
         /// </summary>
         public double Move(Instance instance, double dx, double dy, double path)
         {
@@ -60,7 +61,8 @@ namespace Real
 
             if (_scene.LineOfSight(x, y, dx, dy))
             {
-                return MoveStraight(instance, Math.Atan2(dy - y, dx - x), path);
+                return MoveStraight(instance, Math.Atan2(dy - y, dx - x),
+                    Math.Min(path, Math.Sqrt(Math.Pow(dx - x, 2) + Math.Pow(dy - y, 2))));
             }
             else
             {
