@@ -10,7 +10,7 @@ public class Buffer
 		int format = vfx.nChannels == 1
 			? (vfx.wBitsPerSample == 8 ? Al.FORMAT_MONO8 : Al.FORMAT_MONO16)
 			: (vfx.wBitsPerSample == 8 ? Al.FORMAT_STEREO8 : Al.FORMAT_STEREO16);
-		Al.BufferData(_buffer[0], format, snd.Data, snd.Data.Length, (int)vfx.nSamplesPerSec);
+		Al.BufferData(_buffer[0], format, snd.Data, snd.Data.Length, vfx.nSamplesPerSec);
 	}
 
 	internal uint ID {

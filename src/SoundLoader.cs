@@ -54,9 +54,7 @@ internal class SoundLoader
             // Size of the data chunk; exactly that many bytes are then read as samples.
             int size = reader.ReadInt32();
 
-            SoundData result = new SoundData(vfx, reader.ReadBytes(size));
-
-            return result;
+            return new SoundData(vfx, reader.ReadBytes(size));
         }
     }
 }

@@ -26,9 +26,7 @@ public class monster_onframe : CreatureOnFrame
         double x = Self.Float["x"], y = Self.Float["y"];
         double xto = player.Float["x"], yto = player.Float["y"];
         double d = Math.Sqrt(Math.Pow(xto - x, 2) + Math.Pow(yto - y, 2));
-        double offset =
-            ((double) Self.Float["speed"]) *
-            span.TotalMilliseconds;
+        double offset = Self.Float["speed"] * span.TotalMilliseconds;
         double attack = Self.Float["local_attack"];
 
         attack += span.TotalMilliseconds;

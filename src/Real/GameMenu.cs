@@ -156,9 +156,9 @@ namespace Real
 
             // digits.bmp is read as ten glyphs side by side, each a tenth of the width. Digit 7
             // uses u from 0.7 to 0.8.
-            double offset_w = Convert.ToDouble(w) / 10.0;
-            double offset_d = Convert.ToDouble(d) / 10.0;
-            double offset_u = Convert.ToDouble(u) / 10.0;
+            double offset_w = w / 10.0;
+            double offset_d = d / 10.0;
+            double offset_u = u / 10.0;
 
             if (w > 0)
             {
@@ -191,7 +191,7 @@ namespace Real
         /// </summary>
         private void DrawNanites(int x, long ammo)
         {
-            double u = Convert.ToDouble(ammo % 10) / 10.0;
+            double u = ammo % 10 / 10.0;
             _shell.Draw.DrawSpriteEx(x, _shell.Draw.Height - 100, 32, 32, 1, 0,
                 u, 0, u + 0.1, 1, "digits.bmp");
             ammo /= 10;

@@ -176,7 +176,7 @@ namespace Real
 				XmlElement child = to.OwnerDocument.CreateElement(TAG_STRING);
 
 				child.SetAttribute(ATTRIBUTE_NAME, key);
-				child.InnerText = entity.String[key].ToString();
+				child.InnerText = entity.String[key];
 
 				to.AppendChild(child);
 			}

@@ -200,8 +200,6 @@ namespace Real
                 element.AppendChild(doc.CreateElement("passable")).InnerText = Info.Passable ? "true" : "false";
             }
 
-            to.AppendChild(element);
-
             if (_ge != null)
             {
                 _ge.SaveXml(element);
@@ -394,7 +392,7 @@ namespace Real
         {
             // Only the exact text "true" is passable. Anything else, including "True", is
             // impassable.
-            return new SceneInfo(element[SCENEINFO_PASSABLE].InnerText == "true" ? true : false);
+            return new SceneInfo(element[SCENEINFO_PASSABLE].InnerText == "true");
         }
 
         /// <summary>
