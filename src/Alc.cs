@@ -24,7 +24,7 @@ internal class Alc
 	public const int ALC_INVALID_DEVICE = 0xA001;
 
 	[DllImport("openal32.dll")]
-	private static extern IntPtr alcOpenDevice(string a);
+	private static extern IntPtr alcOpenDevice(string devicename);
 	[DllImport("openal32.dll")]
 	private static extern IntPtr alcCreateContext(IntPtr device, object[] attrs);
 	[DllImport("openal32.dll")]
@@ -41,7 +41,7 @@ internal class Alc
 	}
 
 	public static bool MakeContextCurrent(IntPtr context) {
-		return alcMakeContextCurrent(context) == 1;
+		return alcMakeContextCurrent(context) == True;
 	}
 
 	public static int GetError() {

@@ -49,6 +49,4 @@ internal class Gl
 	public static extern void Vertex(double x, double y);
 	[DllImport("opengl32.dll", EntryPoint = "glGenTextures")]
 	public static extern void GenTextures(int n, uint[] textures);
-	[DllImport("opengl32.dll", EntryPoint = "glBindTexture")]
-	public static extern void BindTexture(int target, uint texture);
 }

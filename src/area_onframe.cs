@@ -11,9 +11,9 @@ public class area_onframe : Script
         if (Self.Integer["once"] == 0)
         {
             Self.Integer["once"] = 1;
-            Instance player = Shell.CreateInstance("zombie", Self);
-            player.Float["x"] = -15;
-            player.Float["y"] = 15;
+            Instance m1 = Shell.CreateInstance("zombie", Self);
+            m1.Float["x"] = -15;
+            m1.Float["y"] = 15;
             Instance m2 = Shell.CreateInstance("zombie", Self);
             m2.Float["x"] = -15;
             m2.Float["y"] = -15;

@@ -17,7 +17,7 @@ namespace Real
 
 
 
-		public      Draw(int width, int height)
+		public Draw(int width, int height)
 		{
 			_width = width;
 			_height = height;
@@ -151,7 +151,7 @@ namespace Real
 
 				Gl.GenTextures(1, texture);
 
-				Gl.BindTexture(Gl.GL_TEXTURE_2D, texture[0]);
+				Gl.glBindTexture(Gl.GL_TEXTURE_2D, texture[0]);
 				// Mipmaps are built from the locked pixels while the bitmap is still open inside
 				// using.
 				Glu.Build2DMipmaps(Gl.GL_TEXTURE_2D, Gl.GL_RGBA8, data.Width, data.Height, Gl.GL_BGRA_EXT, Gl.GL_UNSIGNED_BYTE, data.Scan0);

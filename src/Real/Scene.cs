@@ -409,7 +409,7 @@ namespace Real
 
             GraphScene bnode = new GraphScene();
             int pivot = count / 2;
-            Segment root = chain[count / 2];
+            Segment root = chain[pivot];
             double a, b, c;
 
             root.ToLine(out a, out b, out c);
