@@ -50,23 +50,22 @@ namespace Real
         }
 
         /// <summary>
-        /// dx and dy are the target's absolute coordinates, not offsets. With a clear line it heads
-        /// straight there, stopping on the target rather than past it; otherwise it steers toward a
-        /// waypoint from the pathfinder.
+        /// With a clear line to the target it heads straight there, stopping on the target rather
+        /// than past it; otherwise it steers toward a waypoint from the pathfinder.
         /// </summary>
-        public double Move(Instance instance, double dx, double dy, double path)
+        public double Move(Instance instance, double xto, double yto, double path)
         {
             double x = instance.Float["x"];
             double y = instance.Float["y"];
 
-            if (_scene.LineOfSight(x, y, dx, dy))
+            if (_scene.LineOfSight(x, y, xto, yto))
             {
-                return MoveStraight(instance, Math.Atan2(dy - y, dx - x),
-                    Math.Min(path, Math.Sqrt(Math.Pow(dx - x, 2) + Math.Pow(dy - y, 2))));
+                return MoveStraight(instance, Math.Atan2(yto - y, xto - x),
+                    Math.Min(path, Math.Sqrt(Math.Pow(xto - x, 2) + Math.Pow(yto - y, 2))));
             }
             else
             {
-                return MoveToWaypoint(instance, _path.FindPath(x, y, dx, dy), path);
+                return MoveToWaypoint(instance, _path.FindPath(x, y, xto, yto), path);
             }
         }
 
